@@ -179,7 +179,7 @@ namespace selnero
         {
             SetAni(_isLoop, 1, spt);
         }
-        public void SetAni(bool _isLoop, int _wait ,int[] spt)
+        public void SetAni(bool _isLoop, int _wait ,params int[] spt)
         {
             // Every call restarts from frame 0. A negative index marks a mirrored frame. For
             // example, with wait 2, {3,-3} gives frame 3 at 0 and mirrored frame 3 at 2.

@@ -35,7 +35,7 @@ namespace selnero
         public override void Draw(GameTime gameTime)
         {
             // Nothing is drawn unless the screen is Active, nor while it is exiting.
-            if (StateInfo.task != Task.Active)
+            if (ScreenState != ScreenState.Active)
             {
                 return;
             }

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.GamerServices;
-using Sprites;
 using ParticleSettings;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Media;
@@ -189,6 +188,8 @@ namespace selnero
 
 		
 		i99Next,
+
+		eTitle,
 	};
 
 	public enum eStateSub
@@ -196,6 +197,15 @@ namespace selnero
 		None,
 		Wait,
 		Ready,
+	}
+
+	/// <summary>
+	/// Language index: JAP shows the untranslated text, ENG the English of CsLanguage.
+	/// </summary>
+	public enum iLang
+	{
+		JAP = 0,
+		ENG = 1,
 	}
 
 	public enum ScreenState

@@ -816,7 +816,7 @@ namespace selnero
                 "se_slide",
                 "se_push",
                 "se_updw",
-                "se_engin",
+                "se_engine",
                 "se_engineloop",
                 "se_jetloop",
                 "se_face",
@@ -1461,6 +1461,10 @@ namespace selnero
        // TEX3041
 
 
+        public void iDrawFont3041(Vector2 iPos, String iText, iAlignStyle al)
+        {
+            iDrawFont3041(iPos, iText, al, 1);
+        }
         public void iDrawFont3041(Vector2 iPos, String iText, iAlignStyle al, float fRate)
         {
            iDrawFont3041( iPos, iText, al,  fRate, 1, Color.White, 1);
@@ -1513,6 +1517,11 @@ namespace selnero
             }
         }
         #endregion
+
+        public Vector2 iMeasureString(string iText, SpriteFont font)
+        {
+            return font.MeasureString(iText);
+        }
 
         /// <summary>
         ///  言語のインスタンスを生成する

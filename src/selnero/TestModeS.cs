@@ -13,5 +13,7 @@ namespace selnero
 		public bool bCupBig;
 		public bool ViewSafeArea;
 		public bool bDebugView;
+
+		public static readonly TestModeS eNothing = new TestModeS();
 	}
 }
