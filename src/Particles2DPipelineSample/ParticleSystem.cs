@@ -92,17 +92,15 @@ namespace Particles2DPipelineSample
         public override void Update(GameTime gameTime)
         {
             float dt = (float)gameTime.ElapsedGameTime.TotalSeconds;
-            List<Particle> lost = new List<Particle>();
 
-            foreach (Particle p in activeParticles)
+            // Backwards, so a dead particle is taken out without skipping the next one.
+            for (int i = activeParticles.Count - 1; i >= 0; i--)
             {
+                Particle p = activeParticles[i];
                 p.Update(dt);
-                if (!p.Active) lost.Add(p);
-            }
+                if (p.Active) continue;
 
-            foreach (Particle p in lost)
-            {
-                activeParticles.Remove(p);
+                activeParticles.RemoveAt(i);
                 freeParticles.Enqueue(p);
                 if (iEventRise && !string.IsNullOrEmpty(p.tag) && evLostEvent != null)
                 {
