@@ -15,16 +15,6 @@ namespace selnero.Tests
         }
 
         [Fact]
-        public void EnterOnTheOpeningLoadsTheDataAndOpensTheMenu()
-        {
-            Press(Keys.Enter);
-            Until(() => mgr.iRequest == eRequest.iNone);
-
-            Assert.IsType<MainMenuScreen>(Top());
-            Assert.True(File.Exists(SaveFile));
-        }
-
-        [Fact]
         public void PadButtonsOnTheOpeningBuyInTrialOnly()
         {
             CsLanguage.iLanguage = (int)iLang.ENG;

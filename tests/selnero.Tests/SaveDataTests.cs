@@ -26,6 +26,7 @@ namespace selnero.Tests
         {
             Press(Keys.Enter);
             Until(() => mgr.iRequest == eRequest.iNone);
+            Assert.IsType<MainMenuScreen>(Top());
             Assert.Equal(0, ReadFile().iScoreHigh);
 
             GameSaveData changed = new GameSaveData { iScoreHigh = 42, iLanguage = (int)iLang.JAP };
