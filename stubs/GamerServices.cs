@@ -63,10 +63,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {
             Console.WriteLine("[" + title + "] " + text + " (" + string.Join(" / ", buttons) + ")");
-            TaskCompletionSource<int?> box = new TaskCompletionSource<int?>(state);
-            box.SetResult(null);
-            if (callback != null) callback(box.Task);
-            return box.Task;
+            return Storage.StorageDevice.Completed<int?>(null, callback, state);
         }
 
         public static int? EndShowMessageBox(IAsyncResult result)

@@ -46,7 +46,10 @@ namespace Microsoft.Xna.Framework.Storage
             return ((Task<StorageContainer>)result).Result;
         }
 
-        static IAsyncResult Completed<T>(T value, AsyncCallback callback, object state)
+        /// <summary>
+        /// A call that has already finished with value; the callback runs at once.
+        /// </summary>
+        internal static IAsyncResult Completed<T>(T value, AsyncCallback callback, object state)
         {
             TaskCompletionSource<T> done = new TaskCompletionSource<T>(state);
             done.SetResult(value);
