@@ -106,11 +106,15 @@ namespace Particles2DPipelineSample
 
                     // A blendValue of 0 is the old position and 1 is the new position.
                     Vector2 pos = Vector2.Lerp(position, newPosition, blendValue);
+
+                    particleSystem.AddParticles("", pos, velocity, 1, 1, 1, new Color[] { Color.White });
                 }
 
                 // The remainder is never more than timeBetweenParticles.
                 timeLeftOver = timeToSpend;
             }
+
+            position = newPosition;
         }
 
         #endregion

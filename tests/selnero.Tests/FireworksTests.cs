@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Particles2DPipelineSample;
 using Xunit;
 
 namespace selnero.Tests
@@ -51,6 +52,16 @@ namespace selnero.Tests
             mgr.PSFireBall.Update(Later);
             Assert.Equal(0, mgr.PSFireBall.ActiveCount);
             Assert.Equal(before, Fireworks());
+        }
+
+        [Fact]
+        public void AnEmitterHandsItsParticlesToTheSystemAndFollowsItsPath()
+        {
+            ParticleEmitter emitter = new ParticleEmitter(mgr.PSFireSmoke, 20, Vector2.Zero);
+            int before = mgr.PSFireSmoke.ActiveCount;
+            emitter.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(0.1)), new Vector2(100, 0));
+            Assert.True(mgr.PSFireSmoke.ActiveCount > before);
+            Assert.Equal(new Vector2(100, 0), emitter.Position);
         }
     }
 }
