@@ -114,9 +114,9 @@ namespace selnero
             {
                 
                 //対象コリジョン配列
-                Vector2 p1 = p + Tgt.iPos - Tgt.iAxis;
+                Vector2 p1 = (p - Tgt.iAxis) * Tgt.iScale + Tgt.iPos;
                 //自分コリジョン配列
-                p1 -= this.iPos - this.iAxis;
+                p1 = (p1 - this.iPos) / this.iScale + this.iAxis;
 
                 //チェック状態算出
                 if (p1.X >= ColW || p1.Y >= ColH || p1.X < 0 || p1.Y < 0) continue;

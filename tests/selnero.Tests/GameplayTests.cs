@@ -33,8 +33,11 @@ namespace selnero.Tests
         [Fact]
         public void JumpsFlipsAndScoresByDistance()
         {
+            // One update only: a slow frame would let the game catch up past the whole flip.
             mgr.iNowMode = iMode.i14Jump;
-            Press(Keys.Enter);
+            mgr.input.LastKeyboardState = new KeyboardState();
+            mgr.input.CurrentKeyboardState = new KeyboardState(Keys.Enter);
+            mgr.gps.Update(new GameTime());
             Assert.Equal(iMode.i15Rote, mgr.iNowMode);
             Assert.Equal(1, mgr.gData.iScoreNow);
 
@@ -59,6 +62,22 @@ namespace selnero.Tests
             mgr.gps.Update(new GameTime());
             Assert.Equal(1 + 7 + 7, mgr.gData.iScoreNow);
             Assert.Equal(iMode.i30Hantei, mgr.iNowMode);
+        }
+
+        [Fact]
+        public void HitsFollowTheScaleTheSpritesAreDrawnAt()
+        {
+            Charas robo = new Charas();
+            robo.Init("robo", mgr, new Rectangle(0, 0, 196, 480), 2f, new Vector2(640, 600), iAlign.Bottom);
+            robo.InitColision();
+            Charas ship = new Charas();
+            ship.Init("ship00", mgr, new Rectangle(0, 0, 128, 128), 1f, new Vector2(850, 300), iAlign.Center);
+            ship.InitColision();
+
+            // The robot, twice its size, reaches x 838; the ship starts at x 786.
+            Assert.True(robo.isHit(ship));
+            ship.iPos.X = 950;
+            Assert.False(robo.isHit(ship));
         }
 
         [Fact]
