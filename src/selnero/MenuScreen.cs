@@ -342,7 +342,8 @@ namespace selnero
 
             //カーソルボタンを表示
 
-            int heightNavi = (int)menuEntries[menuEntries.Count - 1].Position.Y + 32;
+            // With no entries, the navi takes the place of the first one.
+            int heightNavi = menuEntries.Count > 0 ? (int)menuEntries[menuEntries.Count - 1].Position.Y + 32 : OffSetY + 120;
 
             Mgr.iDrawButtonNavi(spriteBatch, new Vector2(Mgr.iCenter, heightNavi), new string[] { "A_決定", "+_選択", "B_戻る" }, new float[] { 1, 1, 1 },1f, iNaviViewStyle.Yoko);
 

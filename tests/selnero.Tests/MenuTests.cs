@@ -106,6 +106,21 @@ namespace selnero.Tests
             Assert.IsType<OpeningScreen>(Top());
         }
 
+        class EmptyMenu : MenuScreen
+        {
+            public EmptyMenu() : base("") { }
+        }
+
+        [Fact]
+        public void AMenuWithNoEntriesDrawsAndGoesBack()
+        {
+            mgr.AddScreen(new EmptyMenu(), null);
+            Frames(2);
+            Press(Keys.Enter);
+            Press(Keys.Escape);
+            Until(() => Top() is OpeningScreen);
+        }
+
         [Fact]
         public void HelpPageShowsInBothLanguages()
         {
