@@ -1880,11 +1880,15 @@ namespace selnero
                     else
                     {
                         gData = new GameSaveData();
-                        Stream stream = container.CreateFile(iSaveFileName);
-                        XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
-                        serializer.Serialize(stream, gData);
-                        stream.Close();
-                        stream.Dispose();
+                        // A file that exists but cannot be read is kept as it is.
+                        if (!container.FileExists(iSaveFileName))
+                        {
+                            Stream stream = container.CreateFile(iSaveFileName);
+                            XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
+                            serializer.Serialize(stream, gData);
+                            stream.Close();
+                            stream.Dispose();
+                        }
                     }
 
                     container.Dispose();

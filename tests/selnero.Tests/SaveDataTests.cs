@@ -40,6 +40,13 @@ namespace selnero.Tests
 
             Assert.Equal(42, mgr.gData.iScoreHigh);
             Assert.Equal((int)iLang.JAP, CsLanguage.iLanguage);
+
+            // A file that cannot be read is left as it is.
+            File.WriteAllText(SaveFile, "unreadable");
+            mgr.iRequest = eRequest.iLoad;
+            Until(() => mgr.iRequest == eRequest.iNone);
+            Assert.Equal(0, mgr.gData.iScoreHigh);
+            Assert.Equal("unreadable", File.ReadAllText(SaveFile));
         }
 
         [Fact]
