@@ -1933,31 +1933,35 @@ namespace selnero
                     System.IAsyncResult asyncResult = m_StorageDv.BeginOpenContainer(this.iSaveFilePath, null, null);
                     asyncResult.AsyncWaitHandle.WaitOne();
 
-                    StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult);
-                    asyncResult.AsyncWaitHandle.Close();
+                    using (StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult))
+                    {
+                        asyncResult.AsyncWaitHandle.Close();
 
-                    XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
-                    string filename = iSaveFileName;
-                    Stream stream = container.CreateFile(filename);
-
-                    serializer.Serialize(stream, this.gData);
-                    stream.Close();
-                    stream.Dispose();
-                    container.Dispose();
+                        XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
+                        string filename = iSaveFileName;
+                        using (Stream stream = container.CreateFile(filename))
+                        {
+                            serializer.Serialize(stream, this.gData);
+                        }
+                    }
+                    iRequest = eRequest.iSaveComplete;
+                }
+                else
+                {
+                    iRequest = eRequest.iSaveCancel;
                 }
             }
             catch
             {
+                iRequest = eRequest.iSaveCancel;
             }
-
-            iRequest = eRequest.iSaveComplete;
 
     
         }
 
         /// <summary>
-        /// Resets gData to defaults and overwrites the save file. A null device reports a cancel;
-        /// errors still end as DeleteComplete.
+        /// Resets gData to defaults and overwrites the save file. A null device, a disconnected
+        /// device or an error reports a cancel.
         /// </summary>
         public void CallbackDeleteData(IAsyncResult result)
         {
@@ -1975,19 +1979,20 @@ namespace selnero
                         System.IAsyncResult asyncResult = m_StorageDv.BeginOpenContainer(this.iSaveFilePath, null, null);
                         asyncResult.AsyncWaitHandle.WaitOne();
 
-                        StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult);
-                        asyncResult.AsyncWaitHandle.Close();
+                        using (StorageContainer container = m_StorageDv.EndOpenContainer(asyncResult))
+                        {
+                            asyncResult.AsyncWaitHandle.Close();
 
-                        this.gData = new GameSaveData();
+                            this.gData = new GameSaveData();
 
-                        Stream gfStream = container.CreateFile(iSaveFileName);
-
-                        XmlSerializer xmlgfSaver = new XmlSerializer(typeof(GameSaveData));
-                        xmlgfSaver.Serialize(gfStream, this.gData);
-                        gfStream.Close();
-                        gfStream.Dispose();
-                        // Close the file
-                        container.Dispose();
+                            using (Stream gfStream = container.CreateFile(iSaveFileName))
+                            {
+                                XmlSerializer xmlgfSaver = new XmlSerializer(typeof(GameSaveData));
+                                xmlgfSaver.Serialize(gfStream, this.gData);
+                            }
+                        }
+                        iRequest = eRequest.iDeleteComplete;
+                        return;
                     }
                 }
                 else
@@ -2000,7 +2005,7 @@ namespace selnero
             {
             }
 
-            iRequest = eRequest.iDeleteComplete;
+            iRequest = eRequest.iDeleteCancel;
         }
 
 
