@@ -2090,6 +2090,7 @@ namespace selnero
                         // Shows the retry prompt; the answer arrives through
                         // CallbackShowMessageBox.
                         this.iRequest = eRequest.iLoadCancelMsg;
+                        this.messageBoxResult = null;
                         ShowSelector("Load");
 
                         return;
@@ -2098,8 +2099,6 @@ namespace selnero
 
                 case eRequest.iLoadCancelMsg:
                     {
-                        // messageBoxResult is never cleared here, so an answer from an earlier
-                        // prompt can satisfy this check immediately.
                         if (this.messageBoxResult == null) return;
                         // Button 0 retries; any other button goes to DeleteComplete, which drops
                         // the device and returns to the opening.
@@ -2117,6 +2116,7 @@ namespace selnero
                 case eRequest.iSaveCancel:
                     {
                         this.iRequest = eRequest.iSaveCancelMsg;
+                        this.messageBoxResult = null;
                         ShowSelector("Save");
                         return;
                     }
