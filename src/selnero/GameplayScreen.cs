@@ -210,7 +210,7 @@ namespace selnero
                     break;
 
                 case iMode.i15Rote:
-                    if (Mgr.iHums.iDst.Center.Y > Mgr.iHums.iPosInit.Y
+                    if (Mgr.iHums.iDst.Bottom > Mgr.iHums.iPosInit.Y
                         || Mgr.iHums.iDst.Left < Mgr.iSafeArea.Left)
                     {
                         Mgr.iNowMode = iMode.i50HumanMiss;

@@ -1489,9 +1489,7 @@ namespace selnero
             }
             if (al == iAlignStyle.Center)
             {
-                // Centre offset also multiplies by fRate, so it centres exactly only when fRate is
-                // 1.
-                iPos = iPos + new Vector2(-wwww * iText.Length / 2.0f * fRate, -30 * fRate / 2.0f);
+                iPos = iPos + new Vector2(-wwww * iText.Length / 2.0f, -30 * fRate / 2.0f);
             }
 
             Rectangle rect = new Rectangle((int)iPos.X,(int)iPos.Y,(int)(30 * fRate), (int)(41 * fRate));
@@ -1512,8 +1510,7 @@ namespace selnero
                         r.Y = iIndY*41;
 
                         this.spriteBatch.Draw(gTex("font3041"), rect,r, c * iAlpha);
-                        // Advance is wwww plus fIntW again, so spacing adds fIntW twice.
-                        rect.X += (int)wwww +fIntW;
+                        rect.X += (int)wwww;
             }
         }
         #endregion
@@ -1542,11 +1539,13 @@ namespace selnero
                 return;
 
             }
-            SpriteBatch spriBat = new SpriteBatch(GraphicsDevice);
-            spriBat.Begin();
-            spriBat.Draw(iSrcTex, dstRct, srcRct, Color.White);
+            using (SpriteBatch spriBat = new SpriteBatch(GraphicsDevice))
+            {
+                spriBat.Begin();
+                spriBat.Draw(iSrcTex, dstRct, srcRct, Color.White);
 
-            spriBat.End();
+                spriBat.End();
+            }
 
         }
 
