@@ -1852,7 +1852,8 @@ namespace selnero
                     GameSaveData gs = null;
 
 
-                    if (container.FileExists(iSaveFileName))
+                    bool fileExists = container.FileExists(iSaveFileName);
+                    if (fileExists)
                     {
                         // Read save file.
                         XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
@@ -1880,7 +1881,7 @@ namespace selnero
                     {
                         gData = new GameSaveData();
                         // A file that exists but cannot be read is kept as it is.
-                        if (!container.FileExists(iSaveFileName))
+                        if (!fileExists)
                         {
                             Stream stream = container.CreateFile(iSaveFileName);
                             XmlSerializer serializer = new XmlSerializer(typeof(GameSaveData));
