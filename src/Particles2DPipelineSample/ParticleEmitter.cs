@@ -92,17 +92,17 @@ namespace Particles2DPipelineSample
                 // start of this frame. For example, with a 0.05 spacing, a leftover of 0.03 and an
                 // elapsed time of 0.1, the loop runs twice with blend values 0.2 and 0.7 and
                 // leaves 0.03 over.
-                float particlesToSpawn = -timeLeftOver;
+                float spawnTime = -timeLeftOver;
 
                 while (timeToSpend > timeBetweenParticles)
                 {
-                    particlesToSpawn += timeBetweenParticles;
+                    spawnTime += timeBetweenParticles;
                     timeToSpend -= timeBetweenParticles;
 
                     // Work out the optimal position for this particle. This will produce
                     // evenly spaced particles regardless of the object speed, particle
                     // creation frequency, or game update rate.
-                    float blendValue = particlesToSpawn / elapsedTime;
+                    float blendValue = spawnTime / elapsedTime;
 
                     // A blendValue of 0 is the old position and 1 is the new position.
                     Vector2 pos = Vector2.Lerp(position, newPosition, blendValue);

@@ -60,10 +60,10 @@ namespace selnero
 
 
             MenuButton mnu = null;
-            foreach (string here in strItemN)
+            foreach (string item in strItemN)
             {
-                mnu = new MenuButton(here);
-                mnu.Text = here;
+                mnu = new MenuButton(item);
+                mnu.Text = item;
                 mnu.Selected += new EventHandler<PlayerIndexEventArgs>(mnu_Selected);
                 MenuEntries.Add(mnu);
             }

@@ -211,9 +211,9 @@ namespace selnero
                     // The left arrow sits at the block's horizontal centre and the right one 37 px
                     // in from the right edge; with block X 200 and width 400 that is 400 and 563,
                     // both at Y + 7.
-                    int B = (a == 0) ? this.RctBlock.Left + this.RctBlock.Width / 2 : this.RctBlock.X + this.RctBlock.Width - 32 - 5;
+                    int arrowX = (a == 0) ? this.RctBlock.Left + this.RctBlock.Width / 2 : this.RctBlock.X + this.RctBlock.Width - 32 - 5;
                     this.ArrowRctLR[a] = new Rectangle(
-                        B,
+                        arrowX,
                         this.RctBlock.Y + (this.RctBlock.Height / 2 - 17),
                         32,
                         32);

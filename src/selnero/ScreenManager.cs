@@ -144,24 +144,24 @@ namespace selnero
 
             float dstW = Dst.Width;
             float dstH = Dst.Height;
-            float DstW, dstH1, ratio;
+            float fitW, fitH, ratio;
             if (dstW / srcW > dstH / srcH)
             {
                 ratio = dstH / srcH;
-                DstW = srcW * ratio;
-                dstH1 = srcH * ratio;
+                fitW = srcW * ratio;
+                fitH = srcH * ratio;
             }
             else
             {
                 ratio = (float)dstW / srcW;
-                DstW = srcW * ratio;
-                dstH1 = srcH * ratio;
+                fitW = srcW * ratio;
+                fitH = srcH * ratio;
             }
             Rectangle rct = new Rectangle(
-                (int)(Dst.Left + dstW / 2f - DstW / 2f),
-                (int)(Dst.Top + dstH / 2f - dstH1 / 2f),
-                (int)(DstW),
-                (int)(dstH1));
+                (int)(Dst.Left + dstW / 2f - fitW / 2f),
+                (int)(Dst.Top + dstH / 2f - fitH / 2f),
+                (int)(fitW),
+                (int)(fitH));
 
             return rct;
         }
@@ -846,26 +846,26 @@ namespace selnero
                 "se_t9kakin",
             };
 
-            string[] soundName1;
+            string[] soundParts;
             for (int iLp = 0; iLp < SoundName.Length; iLp++)
             {
                 Snd snd = new Snd();
                 SoundName[iLp] = SoundName[iLp].ToLower();
 
-                soundName1 = SoundName[iLp].Split('_');
+                soundParts = SoundName[iLp].Split('_');
                 // Drops the "se_" prefix: "se_fire_1" gives key "fire_1", which is what iPlay
                 // looks up.
-                string iRoop = SoundName[iLp].Substring(3);
+                string iKey = SoundName[iLp].Substring(3);
 
                 // Rebuilds the asset name from the first two segments only, so "se_fire_1" loads
                 // "se_fire"; variants that share a prefix load the same asset under different
                 // keys.
-                snd.iName = (soundName1[0] + "_" + soundName1[1]);
+                snd.iName = (soundParts[0] + "_" + soundParts[1]);
                 snd.soundeffect = content.Load<SoundEffect>("Sounds/" + snd.iName);
                 snd.seIns = snd.soundeffect.CreateInstance();
 
                 // Names containing "loop" (engineloop, jetloop) repeat until stopped.
-                if (iRoop.Contains("loop"))
+                if (iKey.Contains("loop"))
                 {
                     snd.seIns.IsLooped = true;
                 }
@@ -880,7 +880,7 @@ namespace selnero
 
 
                 // Each sound has a single instance, so replaying it restarts rather than overlaps.
-                iSound.Add(iRoop, snd);
+                iSound.Add(iKey, snd);
 
                 }
 
@@ -1477,27 +1477,27 @@ namespace selnero
         {
             if (iText == null) return;
 
-            String iONE;
+            String iChar;
             Rectangle r = new Rectangle(0, 0, 30, 41);
 
 
-            float wwww = (30 * fRate) + fIntW;
+            float iCharStep = (30 * fRate) + fIntW;
 
             if (al == iAlignStyle.Right)
             {
-                iPos = iPos + new Vector2(-wwww * iText.Length, 0);
+                iPos = iPos + new Vector2(-iCharStep * iText.Length, 0);
             }
             if (al == iAlignStyle.Center)
             {
-                iPos = iPos + new Vector2(-wwww * iText.Length / 2.0f, -30 * fRate / 2.0f);
+                iPos = iPos + new Vector2(-iCharStep * iText.Length / 2.0f, -30 * fRate / 2.0f);
             }
 
             Rectangle rect = new Rectangle((int)iPos.X,(int)iPos.Y,(int)(30 * fRate), (int)(41 * fRate));
             for(int iLp =0;iLp < iText.Length;iLp++)
             {
-                iONE = iText.Substring(iLp, 1);
+                iChar = iText.Substring(iLp, 1);
                 // A character missing from mj3041 gives -1, which becomes a negative source cell.
-                int iNo = mj3041.IndexOf(iONE);
+                int iNo = mj3041.IndexOf(iChar);
         
                        int iDivMax = 31;
                         int iIndX = 0;
@@ -1510,7 +1510,7 @@ namespace selnero
                         r.Y = iIndY*41;
 
                         this.spriteBatch.Draw(gTex("font3041"), rect,r, c * iAlpha);
-                        rect.X += (int)wwww;
+                        rect.X += (int)iCharStep;
             }
         }
         #endregion
@@ -1794,18 +1794,18 @@ namespace selnero
                         if (CsLanguage.iLanguage == 0)
                         {
                             string Caption = "アカウントを確認してください。";
-                            string[] borationInfo = new string[] { "購入可能なアカウントのコントローラで選択して下さい。" };
+                            string[] Messages = new string[] { "購入可能なアカウントのコントローラで選択して下さい。" };
                             string[] buttons = new string[] { "OK" };
 
-                            Guide.BeginShowMessageBox(Caption, borationInfo[0], buttons, 0, MessageBoxIcon.None, null, null);
+                            Guide.BeginShowMessageBox(Caption, Messages[0], buttons, 0, MessageBoxIcon.None, null, null);
                         }
                         else
                         {
                             string Caption = "Please confirm it.";
-                            string[] borationInfo = new string[] { "Please choose it with a commercially-available controller." };
+                            string[] Messages = new string[] { "Please choose it with a commercially-available controller." };
                             string[] buttons = new string[] { "OK" };
 
-                            Guide.BeginShowMessageBox(Caption, borationInfo[0], buttons, 0, MessageBoxIcon.None, null, null);
+                            Guide.BeginShowMessageBox(Caption, Messages[0], buttons, 0, MessageBoxIcon.None, null, null);
                         }
                     }
                 }
@@ -2139,18 +2139,18 @@ namespace selnero
                         if (CsLanguage.iLanguage == 0)
                         {
                             string Caption = "操作をキャンセルしました。";
-                            string borationInfo = "データの削除は行いませんでした。" + System.Environment.NewLine + "メニュー画面に戻ります。";
+                            string Message = "データの削除は行いませんでした。" + System.Environment.NewLine + "メニュー画面に戻ります。";
                             string[] buttons = new string[] { "OK" };
 
-                            Guide.BeginShowMessageBox(Caption, borationInfo, buttons, 0, MessageBoxIcon.None, null, null);
+                            Guide.BeginShowMessageBox(Caption, Message, buttons, 0, MessageBoxIcon.None, null, null);
                         }
                         else
                         {
                             string Caption = "The operation was canceled";
-                            string borationInfo = "Did not delete the data." + System.Environment.NewLine + " Back to Menu";
+                            string Message = "Did not delete the data." + System.Environment.NewLine + " Back to Menu";
                             string[] buttons = new string[] { "OK" };
 
-                            Guide.BeginShowMessageBox(Caption, borationInfo, buttons, 0, MessageBoxIcon.None, null, null);
+                            Guide.BeginShowMessageBox(Caption, Message, buttons, 0, MessageBoxIcon.None, null, null);
                         }
                         iRequest = eRequest.iNone;
                         return;
