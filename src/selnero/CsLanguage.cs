@@ -133,7 +133,7 @@ namespace selnero
 
             // A value of 0 returns the key unchanged. Any other value looks up the English text,
             // and keys not in the table still come back unchanged.
-            if (iLanguage != 0)
+            if (iLanguage != (int)iLang.JAP)
             {
                 if (dcLanguage.ContainsKey(strKey))
                 {

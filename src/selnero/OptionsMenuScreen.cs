@@ -175,12 +175,12 @@ namespace selnero
             switch (strSendItems[1])
             {
                 case "日本語":
-                    Mgr.gData.iLanguage = 0;
+                    Mgr.gData.iLanguage = (int)iLang.JAP;
                     CsLanguage.iLanguage = Mgr.gData.iLanguage;
                     break;
                     
                 case "ENGLISH":
-                    Mgr.gData.iLanguage = 1;
+                    Mgr.gData.iLanguage = (int)iLang.ENG;
                     CsLanguage.iLanguage = Mgr.gData.iLanguage;
                     break;
                     

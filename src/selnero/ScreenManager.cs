@@ -1791,7 +1791,7 @@ namespace selnero
                     }
                     else
                     {
-                        if (CsLanguage.iLanguage == 0)
+                        if (CsLanguage.iLanguage == (int)iLang.JAP)
                         {
                             string Caption = "アカウントを確認してください。";
                             string[] Messages = new string[] { "購入可能なアカウントのコントローラで選択して下さい。" };
@@ -2136,7 +2136,7 @@ namespace selnero
 
                 case eRequest.iDeleteCancel:
                     {
-                        if (CsLanguage.iLanguage == 0)
+                        if (CsLanguage.iLanguage == (int)iLang.JAP)
                         {
                             string Caption = "操作をキャンセルしました。";
                             string Message = "データの削除は行いませんでした。" + System.Environment.NewLine + "メニュー画面に戻ります。";
@@ -2213,7 +2213,7 @@ namespace selnero
             string text = j;
             string[] buttons = btnJ;
 
-            if (CsLanguage.iLanguage == 0)
+            if (CsLanguage.iLanguage == (int)iLang.JAP)
             {
                 Caption = "保存機器が選ばれませんでした。";
                 text = j;
