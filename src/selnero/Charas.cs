@@ -192,10 +192,9 @@ namespace selnero
             iAni.Clear();
             foreach (int f in spt)
             {
-                int ptn = f ;
                 iAni.Add(new sAni { 
-                    aPtn = System.Math.Abs(ptn), 
-                    iFlip = ptn < 0 ,
+                    aPtn = System.Math.Abs(f), 
+                    iFlip = f < 0 ,
                     aNxt = _wait * cnt });
                 cnt ++;
             }
@@ -245,7 +244,6 @@ namespace selnero
             Texture2D tex = imgr.gTex(texKey);
             
             int imgw = tex.Width;
-            int imgh = tex.Height;
 
             Rectangle src = iGetTexParts(iAni[iPtn].aPtn, imgw, w, h);
 
@@ -285,7 +283,7 @@ namespace selnero
             int ch = 0;
 
             cw = (num % oox);
-            ch = (int)(num / oox);
+            ch = num / oox;
 
             // The +1 skips a 1-pixel border at the sheet's top-left. For example, with ow 100, tw
             // 32 and num 4, there are 3 per row, giving cw 1, ch 1 and x 33.

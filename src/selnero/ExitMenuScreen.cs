@@ -63,7 +63,6 @@ namespace selnero
             foreach (string item in strItemN)
             {
                 mnu = new MenuButton(item);
-                mnu.Text = item;
                 mnu.Selected += new EventHandler<PlayerIndexEventArgs>(mnu_Selected);
                 MenuEntries.Add(mnu);
             }

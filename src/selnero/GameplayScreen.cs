@@ -295,7 +295,7 @@ namespace selnero
                             Mgr.iShipM[0].iAdd += new Vector2(0.2f, -1f);
                             // Integer division happens first, so the pitch rises in steps: index 1
                             // gives 0, indexes 2 and 3 give 0.4, and index 4 gives 0.8.
-                            Mgr.iPlayPitchOnly("engineloop", (float)(Mgr.iNowIndex / 2 * 0.4f));
+                            Mgr.iPlayPitchOnly("engineloop", Mgr.iNowIndex / 2 * 0.4f);
 
 
                             // The fourth press after docking starts the boost (index 0) and hands
@@ -695,7 +695,7 @@ namespace selnero
             Rectangle rect = new Rectangle();
 
             //上下に画像がわかれる
-            rect = new Rectangle(0, 0, (int)Mgr.iAreaFull.Width, (int)Mgr.iAreaFull.Height - 120);
+            rect = new Rectangle(0, 0, Mgr.iAreaFull.Width, Mgr.iAreaFull.Height - 120);
             Mgr.spriteBatch.Draw(Mgr.gTex("mapground" + Mgr.iMapPicIndex[1].ToString("00")), rect, rect, Color.White);
 
 
@@ -707,7 +707,7 @@ namespace selnero
             Mgr.iRobo.Draw();
 
 
-            rect = new Rectangle(0, Mgr.iAreaFull.Height - 120, (int)Mgr.iAreaFull.Width, 120);
+            rect = new Rectangle(0, Mgr.iAreaFull.Height - 120, Mgr.iAreaFull.Width, 120);
 
 
             Mgr.spriteBatch.Draw(Mgr.gTex("mapground" + Mgr.iMapPicIndex[1].ToString("00")), rect, rect, Color.White);

@@ -38,7 +38,6 @@ namespace selnero
 
             for (int i = 0; i < strItemN.Length; i++)
             {
-                mnu = null;
                 mnu = new MenuButton(strItemN[i]) ;
 
                 mnu.Selected += new EventHandler<PlayerIndexEventArgs>(mnu_Selected);

@@ -224,7 +224,6 @@ namespace selnero
 
             // 遷移位置に基づいて、メニューを左から右にスライドさせます。
             float transitionOffset = 0;
-            transitionOffset = 0;
 
             float add = 64;
 
@@ -233,7 +232,7 @@ namespace selnero
             // the first entry sits at OffSetY + 120.
             int iHeight = menuEntries.Count * 48;
 
-            this.OffSetY = Mgr.iMiddle - (int)(iHeight / 2) - 128;
+            this.OffSetY = Mgr.iMiddle - iHeight / 2 - 128;
             Vector2 position = new Vector2(0f, this.OffSetY + 120);
 
             // メニュー内の各項目をループしている間は、それぞれの位置を更新します。
@@ -318,7 +317,6 @@ namespace selnero
             }
 
 
-            transitionOffset = 1f - (float)Math.Pow(TransitionPosition, 2);
 
             //タイトル表示
             Vector2 middle = new Vector2(graphics.Viewport.Width / 2, OffSetY + 56);

@@ -124,7 +124,7 @@ namespace selnero
             string gKey = key.ToLower();
             if (iTex.ContainsKey(gKey))
             {
-                return iTex[key.ToLower()];
+                return iTex[gKey];
             }
             else
             {
@@ -153,7 +153,7 @@ namespace selnero
             }
             else
             {
-                ratio = (float)dstW / srcW;
+                ratio = dstW / srcW;
                 fitW = srcW * ratio;
                 fitH = srcH * ratio;
             }
@@ -666,10 +666,6 @@ namespace selnero
         /// </summary>
         protected override void LoadContent()
         {
-             Color c1 = new Color(1.0f, 0.9f, 0.3f);
-              Color c2 = new Color(0.5f, 1.0f, 0.5f);
-              Color c3 = new Color(0.5f, 0.9f, 1.0f);
-              Color c4 = new Color(1.0f, 0.7f, 0.7f);
 
             int iPsMax = 10;
             PsFireWorks = new ParticleSystem[iPsMax + 1];
@@ -730,7 +726,6 @@ namespace selnero
             blankTexture.SetData(cs);
             iSound.Clear();
             iTex.Clear();
-            float zure = this.iCenter;
 
             String[] fontName = new String[] { "Font_MSG", "Font_ARIAL" };
             string[] vs;
@@ -1371,7 +1366,7 @@ namespace selnero
         private static Vector2 MoveInCircle(GameTime gameTime, float speed)
         {
             double t = gameTime.TotalGameTime.TotalSeconds * speed;
-            float iX = (float) 0;
+            float iX = 0;
             float iY = (float)Math.Cos(t);
             return new Vector2(iX, iY);
 
@@ -1449,7 +1444,6 @@ namespace selnero
 
         public void FadeBackBufferToBlack(float alpha)
         {
-            Viewport viewport = GraphicsDevice.Viewport;
 
             spriteBatch.Begin();
             spriteBatch.Draw(blankTexture, iAreaFull, Color.Black * alpha);
